@@ -1,0 +1,36 @@
+using UnityEngine;
+
+public class ControlsChooser : MonoBehaviour {
+
+    public GameObject controlsContainer;
+
+    void Start() {
+
+    }
+
+    void Update() {
+
+    }
+
+    public void OpenControlsChooser() {
+        controlsContainer.SetActive(true);
+    }
+
+    public void CloseControlsChooser() {
+        controlsContainer.SetActive(false);
+    }
+
+    /// <summary>
+    /// Stores the choice on GameSettings, which can persist across scene loads.
+    /// </summary>
+    public void SelectAcceleration() {
+
+        GameSettings.Instance.controlsType = ControlsType.Accelerometer;
+    }
+
+    public void SelectSimpleControls() {
+
+        GameSettings.Instance.controlsType = ControlsType.Simple;
+    }
+
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class Lever : MonoBehaviour {
+
+	
+	/// <summary>
+	/// Start has no effect.
+	/// </summary>
+	void Start () {
+	}
+}
