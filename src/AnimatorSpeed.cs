@@ -15,6 +15,7 @@ using UnityEngine;
     	{
     		// Positive means forward, negative backward.
     		vertical = UnityStandardAssets.CrossPlatformInput.CrossPlatformInputManager.GetAxis("Vertical");
+    		if (anim) anim.speed = vertical;
 
     	}
 	

@@ -214,6 +214,7 @@ public class EpicGame : MonoBehaviour {
     }
 
     public void Open(int index) {
+        Init();
         Player.SetActive(true);
         // Mode state is set up before isStart, so the first Update sees fresh counters and the
         // right HUD.
@@ -314,9 +315,11 @@ public class EpicGame : MonoBehaviour {
     }
 
     void UpdateSpeed() {
+        GameUI.UpdateSpeedometer(carSpeed);
     }
 
     void UpdateGear() {
+        GameUI.UpdateGearLabel(carGear, carSpeed);
     }
 
     /// <summary>

@@ -24,13 +24,18 @@ public class GameUIController : MonoBehaviour {
         speedometerRotation = new Vector3(0, 0, speedometerAngles.x);
     }
 
+    void Start() {
+        // The menu's choice (ControlsChooser) is kept on GameSettings across level loads.
+        isSimple = GameSettings.Instance.controlsType == ControlsType.Simple;
+    }
+
     /// <summary>
     /// At or below -nStep the label shows "R". Strictly between ±nStep it shows "P". Otherwise it
     /// shows the 1-based gear. With nStep 0.5, a speed of exactly 0.5 shows the gear.
     /// </summary>
     public void UpdateGearLabel(int gearValue, float speedValue) {
         string text = (gearValue + 1).ToString();
-        if (speedValue < -nStep) {
+        if (speedValue <= -nStep) {
             text = "R";
         }
         else if (speedValue < nStep && speedValue > -nStep) {
@@ -77,6 +82,9 @@ public class GameUIController : MonoBehaviour {
     /// Shows exactly one of the two control sets, based on isSimple.
     /// </summary>
     public void OpenFlyControlls() {
+        // Both sets drive "Vertical": the old set is hidden first, so its buttons' removal of the axis
+        // does not take the one the new set's buttons register.
+        CloseAlControlls();
         simpleControls.SetActive(isSimple);
         accelerometerControls.SetActive(!isSimple);
     }

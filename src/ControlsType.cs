@@ -1,0 +1,4 @@
+public enum ControlsType {
+    Accelerometer,
+    Simple
+}
