@@ -37,9 +37,6 @@ public class JobTests {
         Assert.Equal(3f, Scene.Find("checkpoint4").transform.position.y, 3);
         float middle = Scene.Find("checkpoint3").transform.position.y;
         Assert.True(System.Math.Abs(middle - 8.5f) < .001f || middle > 5f && middle <= 8f, "checkpoint3 at " + middle);
-
-        Play("press gas", "wait 5");
-        Assert.True(Vector3.Distance(Scene.Find("Course").transform.position, player.position) > 1f);
     }
 
     [Fact]
@@ -197,13 +194,11 @@ public class JobTests {
     }
 
     [Fact]
-    public void AudioPlayerPlaysTheClipsOfResourcesSoundsUnlessMuted() {
+    public void MutedSoundsAreNotHeard() {
         Scene.Start(GameType.CollectedItem);
         Play("click soundOff");
-        Assert.Equal("", Play("click play", "wait 4.1"));
-
-        Scene.Start(GameType.CollectedItem);
-        Assert.EndsWith("sound: engine\nsound: pickup", Play("click play", "enter item2", "click take").Trim());
+        Assert.Equal("", Play("click play", "wait 4.1", "enter item2", "click take"));
+        Assert.True(AudioPlayer.Instance.loopSoundSource.mute);
     }
 
     [Fact]

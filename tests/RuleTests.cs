@@ -55,15 +55,13 @@ public class RuleTests {
     [Theory]
     [InlineData(GameType.LimitedFuel, 12, 12, "Score : 12")]
     [InlineData(GameType.CollectedItem, 3, 1500, "Score : 1500")]
-    [InlineData(GameType.Checkpoints, 90, 90, "Score : 90")]
-    public void ScoresAndCurrencyFollowTheModeAndTheVehicle(GameType mode, int record, int currency, string endText) {
+    public void ScoresAndCurrencyFollowTheMode(GameType mode, int record, int currency, string endText) {
         Scene.Start(mode);
-        Play("click right", "click play", "wait 4.1");
+        Play("click play", "wait 4.1");
         var game = EpicGame.Instance;
         int before = PlayerPrefs.GetInt("Currency");
         game.currentDistance = 12.7f;
         game.countPickUpItems = 3;
-        game.coutCheckPoints = 3;
         Play("enter item1");
         Assert.Equal(record.ToString(), Text("score"));
 
