@@ -383,8 +383,9 @@ namespace UnityEngine {
 
     public static class Application {
         public static AsyncOperation LoadLevelAsync(string name) {
-            Host.loading = new KeyValuePair<string, AsyncOperation>(name, new AsyncOperation());
-            return Host.loading.Value.Value;
+            Host.loadingLevel = name;
+            Host.loadingOperation = new AsyncOperation();
+            return Host.loadingOperation;
         }
     }
 
@@ -401,7 +402,8 @@ namespace UnityEngine {
 
         internal static List<GameObject> objects = new List<GameObject>();
         internal static List<Coroutine> coroutines = new List<Coroutine>();
-        internal static KeyValuePair<string, AsyncOperation>? loading;
+        internal static string loadingLevel;
+        internal static AsyncOperation loadingOperation;
 
         /// <summary>
         /// How each level is built, by name: Application.LoadLevelAsync calls it.
@@ -413,14 +415,14 @@ namespace UnityEngine {
         /// </summary>
         public static void Frame(float seconds) {
             Time.frameTime = seconds;
-            if (loading != null) {
-                var load = loading.Value;
-                loading = null;
+            if (loadingLevel != null) {
+                string level = loadingLevel;
+                loadingLevel = null;
                 foreach (var root in objects.Where(o => o.transform.parent == null && !o.keepOnLoad).ToArray()) {
                     root.Kill();
                 }
-                levels[load.Key]();
-                load.Value.isDone = true;
+                levels[level]();
+                loadingOperation.isDone = true;
             }
             var running = coroutines.ToArray();
             var behaviours = objects.SelectMany(o => o.components.OfType<MonoBehaviour>()).Where(b => b.isEnabled).ToArray();
@@ -449,7 +451,7 @@ namespace UnityEngine {
                 root.Kill();
             }
             coroutines.Clear();
-            loading = null;
+            loadingLevel = null;
         }
 
         internal static bool Step(Coroutine coroutine) {
