@@ -104,7 +104,6 @@ public static class Scene {
         var hud = Make("Game", scene);
         gameUI.gearLabel = Label("gear", hud);
         gameUI.speedometerSprite = Sprite("needle", hud).transform;
-        gameUI.speedometerAngles = new Vector2(132f, -132f);
         bestScore.currentScoreLabel = Label("score", hud);
         var fuelHud = Make("FuelHud", hud);
         gameUI.distanceLabel = Label("distance", fuelHud);
@@ -218,6 +217,7 @@ public static class Scene {
         button.axisName = axisName;
         button.axisValue = axisValue;
         button.responseSpeed = 50f;
+        button.returnToCentreSpeed = 50f;
     }
 
     /// <summary>

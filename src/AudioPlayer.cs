@@ -65,7 +65,7 @@ public class AudioPlayer : MonoBehaviour {
     /// <summary>
     /// A non-zero delay always schedules the shared loop source, whatever the postfix. An empty
     /// postfix uses the shared source and is ignored while it is already playing. Any other postfix
-    /// gets its own looping object.
+    /// gets its own looping object, in place of one already playing under it.
     /// </summary>
     public void PlayLoopSound(AudioClip clip, float delay = 0, string postfix = "") {
         if (clip) {
@@ -98,6 +98,7 @@ public class AudioPlayer : MonoBehaviour {
     }
 
     void CreateLoopObject(AudioClip clip, string postfix) {
+        StopLoopSound(postfix);
         GameObject obj = new GameObject();
         obj.transform.parent = transform;
         obj.AddComponent<AudioSource>();
@@ -105,7 +106,7 @@ public class AudioPlayer : MonoBehaviour {
         obj.GetComponent<AudioSource>().clip = sounds[clip.name];
         obj.GetComponent<AudioSource>().loop = true;
         obj.GetComponent<AudioSource>().Play();
-        // SortedList.Add throws if that postfix is already playing, so stop it first.
+        // A loop already playing under that postfix was stopped above, so Add finds the key free.
         loopObjectsList.Add(postfix, obj);
     }
 

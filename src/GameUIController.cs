@@ -13,7 +13,7 @@ public class GameUIController : MonoBehaviour {
     public UILabel distanceLabel;
 
     public Transform speedometerSprite;
-    public Vector2 speedometerAngles = new Vector2(-132, 132);
+    public Vector2 speedometerAngles = new Vector2(132, -132);
     Vector3 speedometerRotation;
     public float nStep = 0.5f;
 

@@ -143,6 +143,8 @@ namespace UnityEngine {
     public class MonoBehaviour : Component {
         internal bool isAwake, isEnabled, isStarted;
 
+        public bool isActiveAndEnabled { get { return isEnabled; } }
+
         /// <summary>
         /// Runs the routine to its first yield now, then on later frames until it ends or its object
         /// is destroyed.

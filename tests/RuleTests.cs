@@ -81,6 +81,7 @@ public class RuleTests {
         Assert.Equal("engine", audio.loopSoundSource.clip.name);
         Assert.True(audio.loopSoundSource.loop && audio.loopSoundSource.isPlaying);
 
+        audio.PlayLoopSound(clips["tick"], 0, "boost");
         audio.PlayLoopSound(clips["go"], 0, "boost");
         var boost = Object.FindObjectsOfType<AudioSource>().Single(s => s.gameObject.name == "LoopSoundObject_boost");
         Assert.True(boost.isPlaying && boost.loop && boost.clip.name == "go");

@@ -48,8 +48,9 @@ namespace UnityStandardAssets.CrossPlatformInput {
 
 
         void OnDisable() {
-            // The object is disabled so remove it from the cross platform input system
-            m_Axis.Remove();
+            // The object is disabled so remove it from the cross platform input system, unless the
+            // paired button still drives the shared axis
+            if (m_PairedWith == null || !m_PairedWith.isActiveAndEnabled) m_Axis.Remove();
         }
 
         // are called when the buttons are pressed
@@ -84,7 +85,7 @@ namespace UnityStandardAssets.CrossPlatformInput {
 
         void Stop() {
             // update the axis to record that the button has returned to centre
-            m_Axis.Update( Mathf.MoveTowards(m_Axis.GetValue, 0, responseSpeed*Time.deltaTime));
+            m_Axis.Update( Mathf.MoveTowards(m_Axis.GetValue, 0, returnToCentreSpeed*Time.deltaTime));
         }
     }
 }
