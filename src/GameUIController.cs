@@ -49,8 +49,7 @@ public class GameUIController : MonoBehaviour {
     }
 
     public void UpdateSpeedometer(float value) {
-        float speedometerZAngl = Mathf.Clamp(speedometerAngles.x - value * 4.5f, speedometerAngles.y, speedometerAngles.x);
-        speedometerRotation.z = speedometerZAngl;
+        speedometerRotation.z = Mathf.Clamp(speedometerAngles.x - value * 4.5f, speedometerAngles.y, speedometerAngles.x);
         speedometerSprite.localRotation = Quaternion.Euler(speedometerRotation);
     }
 

@@ -4,7 +4,7 @@ using UnityStandardAssets.CrossPlatformInput;
 using Xunit;
 using static Player;
 
-// One test for each job in shared/JOBS.md, through the start's scene.
+// One test for each thing the game does for the player, through the start's scene.
 public class JobTests {
     [Fact]
     public void ChoosingAVehicleWrapsAtBothEndsAndShowsItsModels() {
